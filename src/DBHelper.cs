@@ -275,6 +275,65 @@ namespace Cocktail_Genie
 			return data.FirstOrDefault();
 		}
 
+		// Select the enabled cocktails ordered by name: "tag_N" those of tag N, "ing_N" those of
+		// ingredient N, null all of them
+		public static IList<CocktailListItem> GetCocktailsList(string filter)
+		{
+			IList<CocktailListItem> data;
+
+			using (CocktailDataContext db = new CocktailDataContext(CocktailDataContext.DBConnectionString))
+			{
+				IList<int> ids = null;
+				if (filter != null && filter.StartsWith("tag_"))
+				{
+					string tagId = filter.Substring(4);
+					ids = (from link in db.CocktailTagItems
+						   where link.TagId.Equals(tagId) && link.Enabled.Equals(true)
+						   select link.CocktailId).ToList();
+				}
+				else if (filter != null && filter.StartsWith("ing_"))
+				{
+					string ingredientId = filter.Substring(4);
+					ids = (from link in db.CocktailIngredientItems
+						   where link.IngredientId.Equals(ingredientId) && link.Enabled.Equals(true)
+						   select link.CocktailId).ToList();
+				}
+
+				var query = from cocktail in db.CocktailItems
+							where cocktail.Enabled.Equals(true) && (ids == null || ids.Contains(cocktail.CocktailId))
+							orderby cocktail.CocktailName ascending
+							select new CocktailListItem()
+							{
+								CocktailId = cocktail.CocktailId,
+								CocktailName = cocktail.CocktailName
+							};
+
+				data = query.ToList();
+			}
+
+			return data;
+		}
+
+		// Select the enabled ingredients of a cocktail, each with its quantity
+		public static IList<CocktailIngredients> GetCocktailIngredients(string Id)
+		{
+			var query = from item in App.CocktailDataContext.CocktailIngredientItems
+						where item.CocktailId.Equals(Id) && item.Enabled.Equals(true)
+						select item;
+
+			IList<CocktailIngredients> data = new List<CocktailIngredients>();
+			foreach (CocktailIngredientViewModel item in query.ToList())
+			{
+				data.Add(new CocktailIngredients()
+				{
+					QuantityName = GetQuantity(item.QuantityId.ToString()).QuantityName,
+					IngredientName = GetIngredient(item.IngredientId.ToString()).IngredientName
+				});
+			}
+
+			return data;
+		}
+
 		// Update the cocktail stats 
 		public static void UpdateStats(int Id, string Name)
 		{

@@ -66,8 +66,7 @@ namespace Cocktail_Genie
 
 
         /// <summary>
-        /// Kept from App.ViewModel but not read again here; the Loaded handler goes through
-        /// App.ViewModel directly.
+        /// App.ViewModel, whose Items are the main menu's entries; the Loaded handler fills them.
         /// </summary>
         private MainViewModel vm;
 
@@ -79,6 +78,7 @@ namespace Cocktail_Genie
         {
             InitializeComponent();
             vm = App.ViewModel;
+            listBoxMainCocktails.ItemsSource = vm.Items;
 
             // The page is its own binding source, so the three list properties and their change
             // events feed the XAML directly.

@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using System.Collections;
 using System.Collections.Generic;
@@ -105,9 +103,8 @@ namespace Cocktail_Genie
             }
             set
             {
-                // The icon only changes when the value changes. The field starts false, so the
-                // first assignment of false sets no image.
-                if (_isFavorite != value)
+                // The icon only changes when the value changes, or when no icon is set yet.
+                if (_isFavorite != value || imageIsFavorite.Source == null)
                 {
                     _isFavorite = value;
                     NotifyPropertyChanged("IsFavorite");
