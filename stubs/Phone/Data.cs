@@ -20,7 +20,7 @@ namespace System.Data.Linq
     {
         private readonly List<ITable> _tables = new List<ITable>();
 
-        internal readonly string Path;
+        private readonly string _file;
 
         public DataContext(string connectionString)
         {
@@ -28,8 +28,8 @@ namespace System.Data.Linq
                 .First(pair => pair[0].Trim() == "Data Source")[1].Trim();
             string folder = source.StartsWith("appdata:/")
                 ? Environment.GetEnvironmentVariable("PHONE_APPDATA") ?? AppContext.BaseDirectory
-                : Environment.GetEnvironmentVariable("PHONE_ISOSTORE") ?? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "isostore");
-            Path = System.IO.Path.Combine(folder, source.Substring(source.IndexOf(":/") + 2));
+                : Environment.GetEnvironmentVariable("PHONE_ISOSTORE") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "isostore");
+            _file = Path.Combine(folder, source.Substring(source.IndexOf(":/") + 2));
 
             foreach (FieldInfo field in GetType().GetFields())
             {
@@ -45,18 +45,18 @@ namespace System.Data.Linq
 
         public bool DatabaseExists()
         {
-            return File.Exists(Path);
+            return File.Exists(_file);
         }
 
         public void CreateDatabase()
         {
-            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
+            Directory.CreateDirectory(Path.GetDirectoryName(_file));
             Write(new XElement("Database"));
         }
 
         public void DeleteDatabase()
         {
-            File.Delete(Path);
+            File.Delete(_file);
         }
 
         public void SubmitChanges()
@@ -73,14 +73,14 @@ namespace System.Data.Linq
 
         internal XElement Read()
         {
-            return File.Exists(Path) ? XElement.Parse(File.ReadAllText(Path)) : new XElement("Database");
+            return File.Exists(_file) ? XElement.Parse(File.ReadAllText(_file)) : new XElement("Database");
         }
 
         // Written beside the file, then moved over it, so readers see the old file or the new one.
         private void Write(XElement database)
         {
-            File.WriteAllText(Path + ".new", database.ToString());
-            File.Move(Path + ".new", Path, true);
+            File.WriteAllText(_file + ".new", database.ToString());
+            File.Move(_file + ".new", _file, true);
         }
     }
 
