@@ -114,12 +114,12 @@ namespace Cocktail_Genie
                 // here came from GetIngredientsAsTags and links with "ing_".
                 if (item.TagName.StartsWith("Base: ") || item.TagName.StartsWith("Glass: ") || item.TagName.StartsWith("IBA "))
                 {
-                    // For example, TagId 7 named "Base: Gin" gives title=base:%20gin&filter=tag_7.
-                    url = string.Format("/ShowCocktailsList.xaml?title={0}&filter={1}{2}", Uri.EscapeUriString(item.TagName.ToLower()), "tag_", item.TagId);
+                    // For example, TagId 7 named "Base: Gin" gives title=base%3A%20gin&filter=tag_7.
+                    url = string.Format("/ShowCocktailsList.xaml?title={0}&filter={1}{2}", Uri.EscapeDataString(item.TagName.ToLower()), "tag_", item.TagId);
                 }
                 else
                 {
-                    url = string.Format("/ShowCocktailsList.xaml?title={0}&filter={1}{2}", Uri.EscapeUriString(item.TagName.ToLower()), "ing_", item.TagId);
+                    url = string.Format("/ShowCocktailsList.xaml?title={0}&filter={1}{2}", Uri.EscapeDataString(item.TagName.ToLower()), "ing_", item.TagId);
                 }
                 NavigationService.Navigate(new Uri(url, UriKind.RelativeOrAbsolute));
             }
