@@ -80,7 +80,7 @@ public class JobTests : IDisposable
         // Lime juice: the disabled Margarita is left out; Base: Gin: the disabled link is.
         Assert.Equal(new[] { "0: Daiquiri", "1: Mojito" }, Items(Do("tap listBoxCategoryList 3"), "listBoxShowCocktails"));
         string gin = Do("back", "back", "tap listBoxCategoryListTopLevel 0", "tap listBoxCategoryList 0");
-        Assert.StartsWith("== /ShowCocktailsList.xaml?title=base:%20gin&filter=tag_1", gin);
+        Assert.StartsWith("== /ShowCocktailsList.xaml?title=base%3A%20gin&filter=tag_1", gin);
         Assert.Equal(new[] { "0: Martini", "1: Negroni" }, Items(gin, "listBoxShowCocktails"));
         Assert.StartsWith("== /ShowCocktailDetail.xaml?id=3", Do("tap listBoxShowCocktails 1"));
     }
